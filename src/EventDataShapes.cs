@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class EventDataShapes : MonoBehaviour
+{
+	void Start()
+	{
+	}
+	void Update()
+	{
+	}
+}
