@@ -12,7 +12,7 @@ public static class Scenes
         Host.Scene("Tutorial", BuildTutorial);
     }
 
-    static GameObject Obj(string name, float x, float y, Transform parent = null, string tag = "Untagged")
+    public static GameObject Obj(string name, float x, float y, Transform parent = null, string tag = "Untagged")
     {
         var go = new GameObject(name) { tag = tag };
         go.transform.SetParent(parent);
@@ -20,7 +20,7 @@ public static class Scenes
         return go;
     }
 
-    static BoxCollider2D Box(GameObject go, float width, float height, bool trigger = false)
+    public static BoxCollider2D Box(GameObject go, float width, float height, bool trigger = false)
     {
         var box = go.AddComponent<BoxCollider2D>();
         box.size = new Vector2(width, height);
@@ -28,7 +28,7 @@ public static class Scenes
         return box;
     }
 
-    static AudioClip Clip(string name) => new AudioClip { name = name };
+    public static AudioClip Clip(string name) => new AudioClip { name = name };
 
     static void SoundEffects() => Obj("SoundEffectController", 0, 0).AddComponent<AudioSource>().gameObject.AddComponent<SoundEffectController>();
 

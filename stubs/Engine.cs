@@ -238,7 +238,7 @@ namespace UnityEngine
 
         internal static void Step(float dt)
         {
-            if (opening) { opening = false; deferred--; }
+            Open();
             Flush();
             frame++;
             Time.unscaledDeltaTime = dt;
@@ -258,10 +258,17 @@ namespace UnityEngine
             if (pendingScene != null) LoadScene();
         }
 
+        // Ends the wait for the first frame that follows a Reset.
+        static void Open()
+        {
+            if (opening) { opening = false; deferred--; }
+        }
+
         // Everything not kept by DontDestroyOnLoad goes, the scene's builder makes its objects, they
         // wake, and sceneLoaded is raised.
         internal static void LoadScene()
         {
+            Open();
             string name = pendingScene;
             pendingScene = null;
             if (!scenes.TryGetValue(name, out var build))
