@@ -111,7 +111,7 @@ public static class Scenes
             .Set("finish_fade_time", 1).Set("next_scene_name", "Title");
     }
 
-    static GameObject BuildBoss(LayerMask groundMask)
+    public static GameObject BuildBoss(LayerMask groundMask)
     {
         var boss = Obj("TutorialBoss", 20, 1.5f, null, "Enemy");
         boss.AddComponent<Rigidbody2D>().gravityScale = 3;
