@@ -90,7 +90,7 @@ public class ItemWIndowScript : MonoBehaviour, ItemWindowRecieveInterface
     private void ShowName(int id)
     {
         // 存在しないアイテムは反応しないように
-        if (1 <= id && id < NUMBER_OF_ITEM_KIND)
+        if (1 <= id && id <= NUMBER_OF_ITEM_KIND)
         {
             // 存在するなら
             if (itemManagerScript.GetIdentifiedFlag(id) == true)
@@ -112,7 +112,7 @@ public class ItemWIndowScript : MonoBehaviour, ItemWindowRecieveInterface
     private void ShowExplanation(int id)
     {
         // 存在しないアイテムは反応しないように
-        if (1 <= id && id < NUMBER_OF_ITEM_KIND)
+        if (1 <= id && id <= NUMBER_OF_ITEM_KIND)
         {
             // 存在するなら
             if (itemManagerScript.GetIdentifiedFlag(id) == true)
