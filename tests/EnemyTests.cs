@@ -65,7 +65,7 @@ public class EnemyTests
         }
         int ready = states.IndexOf(22);
         Assert.True(ready > 0 && states[ready - 1] == 3 && states[ready + 1] == 22);
-        int wait = states.LastIndexOf(10, ready) + states.LastIndexOf(11, ready) + 1;
+        int wait = states.IndexOf(3, System.Math.Max(0, System.Math.Max(states.LastIndexOf(10, ready), states.LastIndexOf(11, ready))));
         Assert.InRange(ready - wait, 60, 125);
         Assert.Equal(20, states[states.IndexOf(21) - 1]);
         Assert.True(boss.transform.position.x > start + 5);
