@@ -228,7 +228,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void Area1BossDashesFloatsAndFliesAboveTheGround()
+    public void Area1BossDashesFloatsJumpsAndFliesAboveTheGround()
     {
         var (ctrl, animator, rb) = Area1(20, (2, 1));
         Assert.Equal(2, Next(ctrl, animator));
@@ -244,6 +244,12 @@ public class EnemyTests
         Host.Run(2);
         Assert.Equal(new Vector2(-10, 0), rb.velocity);
         Assert.InRange(ctrl.transform.position.y, 2.4f, 2.6f);
+
+        (ctrl, animator, rb) = Area1(20, (4, 1));
+        Assert.Equal(4, Next(ctrl, animator));
+        Host.Step();
+        Assert.Equal(66.7f - 3.7f, rb.velocity.y, 1);
+        Assert.NotEqual(0, rb.velocity.x);
 
         (ctrl, animator, rb) = Area1(20, (5, 1), (6, 1));
         Assert.Equal(5, Next(ctrl, animator));
