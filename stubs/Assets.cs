@@ -69,7 +69,6 @@ namespace UnityEngine.SceneManagement
 
         // The load happens at the end of the frame.
         public static void LoadScene(string sceneName) => Engine.pendingScene = sceneName;
-        public static Scene GetActiveScene() => new Scene { name = Engine.sceneName };
 
         internal static void RaiseLoaded(string name) => sceneLoaded?.Invoke(new Scene { name = name }, LoadSceneMode.Single);
         internal static void ClearLoaded() => sceneLoaded = null;

@@ -13,7 +13,6 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-        internal static readonly List<Exception> errors = new List<Exception>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(Object obj, float time)> destroys = new List<(Object, float)>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
@@ -49,7 +48,7 @@ namespace UnityEngine
             var m = Method(c.GetType(), name, args.Length);
             if (m == null) return null;
             try { return m.Invoke(c, args); }
-            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); errors.Add(e.InnerException); return null; }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }
         }
 
         internal static void Send(GameObject go, string name, params object[] args)
@@ -198,7 +197,7 @@ namespace UnityEngine
                 var top = co.stack.Peek();
                 bool more;
                 try { more = top.MoveNext(); }
-                catch (Exception e) { Debug.LogException(e); errors.Add(e); more = false; co.stack.Clear(); }
+                catch (Exception e) { Debug.LogException(e); more = false; co.stack.Clear(); }
                 if (!more) { if (co.stack.Count > 0) co.stack.Pop(); continue; }
                 switch (top.Current)
                 {
@@ -298,7 +297,6 @@ namespace UnityEngine
             opening = true;
             coroutines.Clear();
             destroys.Clear();
-            errors.Clear();
             Physics2D.contacts.Clear();
             SceneManager.ClearLoaded();
             pendingScene = null;

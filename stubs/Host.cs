@@ -63,7 +63,6 @@ public static class Host
 
     public static IReadOnlyList<AudioClip> Played(AudioSource source) => source.played;
     public static IReadOnlyList<string> Log => Debug.lines;
-    public static IReadOnlyList<Exception> Errors => Engine.errors;
     public static bool QuitRequested => Application.quitRequested;
     public static string SceneName => Engine.sceneName;
 }

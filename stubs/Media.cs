@@ -16,9 +16,7 @@ namespace UnityEngine
     public class Renderer : Component
     {
         [NonSerialized] bool visible = true;
-        public bool enabled { get; set; } = true;
         public Material material { get; set; }
-        public virtual Bounds bounds { get; set; }
 
         // Renderer.isVisible is the host's: a change sends OnBecameVisible or OnBecameInvisible.
         public bool isVisible
@@ -35,14 +33,9 @@ namespace UnityEngine
 
     public class SpriteRenderer : Renderer
     {
-        Bounds? setBounds;
         public Color color { get; set; } = Color.white;
         public Sprite sprite { get; set; }
-        public override Bounds bounds
-        {
-            get => new Bounds(transform.position, setBounds?.size ?? sprite?.bounds.size ?? Vector3.zero);
-            set => setBounds = value;
-        }
+        public Bounds bounds => new Bounds(transform.position, sprite != null ? sprite.bounds.size : Vector3.zero);
     }
 
     public class ParticleSystem : Component

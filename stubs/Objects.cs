@@ -62,7 +62,6 @@ namespace UnityEngine
         public void SetActive(bool value) => Engine.SetActive(this, value);
         public bool CompareTag(string tag) => this.tag == tag;
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type) => Engine.AddComponent(this, type);
         public void SendMessage(string methodName, object value = null) => Engine.SendMessage(this, methodName, value);
@@ -80,10 +79,9 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go.transform;
         public override string name { get => go.name; set => go.name = value; }
-        public string tag { get => go.tag; set => go.tag = value; }
+        public string tag => go.tag;
         public bool CompareTag(string tag) => go.CompareTag(tag);
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public void SendMessage(string methodName, object value = null) => go.SendMessage(methodName, value);
     }
 
@@ -106,15 +104,13 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
     }
 
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -134,8 +130,6 @@ namespace UnityEngine
         public Quaternion localRotation { get; set; } = Quaternion.identity;
 
         public Transform parent { get => parentTransform; set => SetParent(value); }
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)

@@ -43,19 +43,17 @@ namespace Cinemachine
 
 namespace TMPro
 {
-    public class TMP_Text : Graphic
+    public class TextMeshProUGUI : Graphic
     {
         public string text { get; set; } = "";
     }
-
-    public class TextMeshProUGUI : TMP_Text { }
 }
 
 namespace Typewriter
 {
     using TMPro;
 
-    // Types its text into the TMP_Text on the same object at speed characters a second, one frame
+    // Types its text into the TextMeshProUGUI on the same object at speed characters a second, one frame
     // at a time, and calls onComplete when the whole text shows.
     public class TMP_Typewriter : MonoBehaviour
     {
@@ -64,7 +62,7 @@ namespace Typewriter
         Action onComplete;
         bool typing;
 
-        TMP_Text Target => GetComponent<TMP_Text>();
+        TextMeshProUGUI Target => GetComponent<TextMeshProUGUI>();
 
         public void Play(string text, float speed, Action onComplete)
         {

@@ -34,24 +34,17 @@ namespace UnityEngine
     // The 3D collider, only named by a message the scripts leave empty.
     public class Collider : Component { }
 
-    public enum ForceMode2D { Force, Impulse }
-
     public class Rigidbody2D : Component
     {
         [NonSerialized] internal Vector2 force;
         public Vector2 velocity { get; set; }
         public float gravityScale { get; set; } = 1;
-        public float mass { get; set; } = 1;
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
-        {
-            if (mode == ForceMode2D.Impulse) velocity += force / mass; else this.force += force;
-        }
+        public void AddForce(Vector2 force) => this.force += force;
     }
 
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public GameObject gameObject => collider.gameObject;
     }
 
@@ -85,7 +78,7 @@ namespace UnityEngine
             var colliders = Colliders();
             foreach (var body in Engine.Live<Rigidbody2D>())
             {
-                body.velocity += gravity * (body.gravityScale * dt) + body.force * (dt / body.mass);
+                body.velocity += gravity * (body.gravityScale * dt) + body.force * dt;
                 body.force = Vector2.zero;
                 var own = colliders.Where(c => !c.isTrigger && Under(c.transform, body.transform)).ToList();
                 var solids = colliders.Where(c => !c.isTrigger && !Under(c.transform, body.transform)).ToList();
@@ -142,8 +135,8 @@ namespace UnityEngine
             }
             else
             {
-                Engine.Send(pair.a.go, "OnCollision" + phase, new Collision2D { collider = pair.b, otherCollider = pair.a });
-                Engine.Send(pair.b.go, "OnCollision" + phase, new Collision2D { collider = pair.a, otherCollider = pair.b });
+                Engine.Send(pair.a.go, "OnCollision" + phase, new Collision2D { collider = pair.b });
+                Engine.Send(pair.b.go, "OnCollision" + phase, new Collision2D { collider = pair.a });
             }
         }
 

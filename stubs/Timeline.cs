@@ -54,23 +54,14 @@ namespace UnityEngine.Playables
         public static explicit operator ScriptPlayable<T>(Playable p) => new ScriptPlayable<T> { playable = p };
     }
 
-    public interface IExposedPropertyTable
-    {
-        Object GetReferenceValue(string id, out bool idValid);
-    }
+    // The director's table of scene references; the stand-in has none, so references resolve to
+    // their default value.
+    public interface IExposedPropertyTable { }
 
     public struct PlayableGraph
     {
-        sealed class Table : IExposedPropertyTable
-        {
-            internal readonly Dictionary<string, Object> values = new Dictionary<string, Object>();
-            public Object GetReferenceValue(string id, out bool idValid) => (idValid = id != null && values.ContainsKey(id)) ? values[id] : null;
-        }
-
-        Table table;
-        public static PlayableGraph Create() => new PlayableGraph { table = new Table() };
-        public IExposedPropertyTable GetResolver() => table;
-        public void SetReferenceValue(string id, Object value) => table.values[id] = value;
+        public static PlayableGraph Create() => new PlayableGraph();
+        public IExposedPropertyTable GetResolver() => null;
         public bool Connect(Playable source, int sourceOutputPort, Playable destination, int destinationInputPort)
         {
             destination.node.inputs[destinationInputPort] = (source.node, destination.node.inputs[destinationInputPort].weight);
@@ -80,13 +71,8 @@ namespace UnityEngine.Playables
 
     public struct ExposedReference<T> where T : Object
     {
-        public string exposedName;
         public Object defaultValue;
-        public T Resolve(IExposedPropertyTable resolver)
-        {
-            var value = resolver?.GetReferenceValue(exposedName, out _);
-            return (value ?? defaultValue) as T;
-        }
+        public T Resolve(IExposedPropertyTable resolver) => defaultValue as T;
     }
 
     public abstract class PlayableAsset : ScriptableObject

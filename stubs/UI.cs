@@ -59,10 +59,9 @@ namespace UnityEngine.UI
 
     public class Slider : MonoBehaviour
     {
-        float current, min, max = 1;
-        public float minValue { get => min; set { min = value; this.value = current; } }
+        float current, max = 1;
         public float maxValue { get => max; set { max = value; this.value = current; } }
-        public float value { get => current; set => current = Mathf.Clamp(value, min, max); }
+        public float value { get => current; set => current = Mathf.Clamp(value, 0, max); }
     }
 
     public class Button : MonoBehaviour

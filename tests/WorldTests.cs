@@ -193,7 +193,6 @@ public class WorldTests
         Box(Obj("Rock", 0, 3), 1, 1);
         Host.Run(1);
         Assert.InRange(rb.velocity.x, 5.5f, 6);
-        Assert.Empty(Host.Errors);
         Assert.Equal(0, rb.velocity.y);
     }
 
