@@ -82,12 +82,12 @@ namespace UnityEngine
             foreach (var g in Tree(go).ToList())
                 foreach (var c in g.components.ToList())
                 {
-                    bool live = IsLive(g);
-                    if (live && !c.awoken) { c.awoken = true; Call(c, "Awake"); }
-                    bool on = IsLive(g) && c is Behaviour b && b.enabled;
+                    if (IsLive(g) && !c.awoken) { c.awoken = true; Call(c, "Awake"); }
+                    bool live = IsLive(g); // Awake may have deactivated it
+                    bool on = live && c is Behaviour b && b.enabled;
                     if (on && !c.enableSent) { c.enableSent = true; Call(c, "OnEnable"); }
                     else if (!on && c.enableSent) { c.enableSent = false; Call(c, "OnDisable"); }
-                    if (!IsLive(g)) coroutines.RemoveAll(r => r.owner == c);
+                    if (!live) coroutines.RemoveAll(r => r.owner == c);
                 }
         }
 

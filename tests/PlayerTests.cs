@@ -17,6 +17,9 @@ public class PlayerTests
         return player;
     }
 
+    // What the sound effect player has played.
+    static System.Collections.Generic.IReadOnlyList<AudioClip> Sounds() => Host.Played(SoundEffectController.instance.GetComponent<AudioSource>());
+
     static GameObject Boss()
     {
         var player = GameObject.Find("Player");
@@ -126,7 +129,7 @@ public class PlayerTests
         Host.Step();
         Assert.Equal(275, boss.GetComponent<EnemyStatusManager>().GetStatus("nowhp"));
         Assert.Contains("HitEffectGenerate", Host.Log);
-        var sounds = Host.Played(SoundEffectController.instance.GetComponent<AudioSource>());
+        var sounds = Sounds();
         Assert.Contains(sounds, c => c.name == "Hit");
         Host.Step(KeyCode.Z);
         Assert.Single(sounds, c => c.name == "Slash");
@@ -198,7 +201,7 @@ public class PlayerTests
         Assert.Equal(55, status.GetStatus("nowhp"));
         ((IDamageable)player).Attacked(attacker, 50);
         Assert.Equal(55, status.GetStatus("nowhp"));
-        Assert.Single(Host.Played(SoundEffectController.instance.GetComponent<AudioSource>()), c => c.name == "Damaged");
+        Assert.Single(Sounds(), c => c.name == "Damaged");
         Host.Step();
         Assert.Same(flash, body.material);
         Assert.True(player.transform.Find("Particle(Clone)").GetComponent<ParticleSystem>().isPlaying);
@@ -235,12 +238,11 @@ public class PlayerTests
     {
         var player = Tutorial();
         var status = player.GetComponent<PlayerStatusManager>();
-        var black = GameObject.Find("GameOverManager").GetComponent<GameOverManager>();
         status.SetStatus("nowhp", 0);
         Host.Step();
         Assert.True(status.IsKilled() && player.IsDeath);
         Assert.False(player.gameObject.activeSelf);
-        Assert.Contains(Host.Played(SoundEffectController.instance.GetComponent<AudioSource>()), c => c.name == "Death");
+        Assert.Contains(Sounds(), c => c.name == "Death");
         Host.Run(3.5f);
         Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "GameOverEffect(Clone)");
         var blackImage = GameObject.Find("GameOverBlack").GetComponent<Image>();
