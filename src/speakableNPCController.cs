@@ -123,6 +123,12 @@ public class speakableNPCController : MonoBehaviour
                     }
                     else
                     {
+                        // This is checked on the row this press shows, before TextUpdate
+                        // advances currentLine.
+                        if (textData.GetDataAsBoolean(currentLine, ISFINISH))
+                        {
+                            flg_textend = true;
+                        }
                         /**
                         * 選択肢?
                         * 次へ処理を込む
@@ -162,13 +168,6 @@ public class speakableNPCController : MonoBehaviour
                             }
                             TextUpdate(sentence, character);
                         }
-
-                        // This is checked on the row just shown, after TextUpdate has already
-                        // advanced currentLine, so it reads the following row.
-                        if (textData.GetDataAsBoolean(currentLine, ISFINISH))
-                        {
-                            flg_textend = true;
-                        }
                     }
                 }
             }
@@ -183,7 +182,7 @@ public class speakableNPCController : MonoBehaviour
 
 
         //会話中にジャンプ!?スキップする
-        if (_speakTextManager.IsReading)
+        if (flg_speakable && _speakTextManager.IsReading)
         {
             // The first press while typing only sets flg_skip, and a second press skips to the
             // full sentence.
@@ -369,6 +368,7 @@ public class speakableNPCController : MonoBehaviour
         {
             flg_textend = true;
         }
+        currentLine++; //次の押下で飛び先の次の行へ
     }
 
 
@@ -414,6 +414,7 @@ public class speakableNPCController : MonoBehaviour
         {
             flg_textend = true;
         }
+        currentLine++; //次の押下で飛び先の次の行へ
     }
 
 
@@ -446,6 +447,7 @@ public class speakableNPCController : MonoBehaviour
         {
             flg_textend = true;
         }
+        currentLine++; //次の押下で飛び先の次の行へ
     }
 
 

@@ -59,10 +59,24 @@ public class DialogueTests
         Box(player, 1, 1);
         Box(Obj("NPC", 5, 0), 2, 2, true).gameObject.AddComponent<speakableNPCController>().Set("csvname", "Talk");
         Box(Obj("NPC3", 20, 0), 2, 2, true).gameObject.AddComponent<speakableNPCController>().Set("csvname", "Talk3");
+        Box(Obj("NPCLine", 35, 0), 2, 2, true).gameObject.AddComponent<speakableNPCController>().Set("csvname", "TalkLine");
         Host.Step(KeyCode.F);
         Assert.Equal("", text.text);
-        player.transform.position = new Vector3(5, 0);
+
+        // Plain rows up to the finish row, which shows, then closes on the next press.
+        player.transform.position = new Vector3(35, 0);
         Host.Step();
+        Press();
+        Assert.Equal("Hi", text.text);
+        Press();
+        Assert.Equal("Bye", text.text);
+        Press();
+        Assert.False(text.gameObject.activeInHierarchy);
+
+        // Walking off while a line types leaves that NPC's skip armed; it must not skip another NPC's line.
+        Host.Step(KeyCode.F);
+        player.transform.position = new Vector3(5, 0);
+        Host.Run(1);
         Host.Step(KeyCode.F);
         Assert.True(text.gameObject.activeInHierarchy);
         Assert.Equal("Alice", name.text);
@@ -77,15 +91,17 @@ public class DialogueTests
         Assert.False(text.gameObject.activeInHierarchy);
         Assert.True(Choice(2, 1).gameObject.activeInHierarchy);
         Assert.Equal(("Yes", "No"), (Label(2, 1), Label(2, 2)));
-        Choice(2, 2).onClick.Invoke();
+        Choice(2, 1).onClick.Invoke();
         Assert.False(Choice(2, 1).gameObject.activeInHierarchy);
         Host.Run(1);
-        Assert.Equal("Too bad", text.text);
+        Assert.Equal("Great", text.text);
         Assert.True(text.gameObject.activeInHierarchy);
         Press();
+        Assert.Equal(("Go", "Bob"), (text.text, name.text));
+        Press();
         Assert.False(text.gameObject.activeInHierarchy);
-        Assert.Equal(new[] { "Hello", "Ready?", "Too bad" }, Enumerable.Range(0, 3).Select(history.get_textHistory));
-        Assert.Equal(new[] { "Alice", "Alice", "Bob" }, Enumerable.Range(0, 3).Select(history.get_characterHistory));
+        Assert.Equal(new[] { "Hi", "Bye", "Hi", "Hello", "Ready?", "Great", "Go" }, Enumerable.Range(0, 7).Select(history.get_textHistory));
+        Assert.Equal(new[] { "Cid", "Cid", "Cid", "Alice", "Alice", "Alice", "Bob" }, Enumerable.Range(0, 7).Select(history.get_characterHistory));
 
         // Leaving mid-talk starts the next talk from row 1.
         Press();
