@@ -53,6 +53,7 @@ public static class Scenes
         }
 
         var hitEffect = Host.Prefab("HitEffect", typeof(Animator), typeof(DestroyEffectOncePlay));
+        Host.SetState(hitEffect.GetComponent<Animator>(), "Hit", 0.3f); // its controller's default clip
         var player = Obj("Player", 0, 1, null, "Player");
         player.AddComponent<Rigidbody2D>().gravityScale = 3;
         var body = Box(player, 1, 2);

@@ -292,8 +292,8 @@ public class PlayerController_main : MonoBehaviour
                 playerdirection_sliding = playerdirection;//最初にプレイヤーの向きを記憶
             }
 
-            // Landing ends the slide, so it can carry on only while not grounded.
-            if (isgrounded)
+            // Leaving the ground ends the slide, so it carries on only while grounded.
+            if (!isgrounded)
             {
                 sliding =false;
             }

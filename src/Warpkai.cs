@@ -73,6 +73,8 @@ public class Warpkai : MonoBehaviour
         yield return FadeManager.Instance.FadeIn(interval/2f);
         ontransition = false;
         Time.timeScale = 1f;
+        framing_transposer.m_XDamping = x_a;
+        framing_transposer.m_YDamping = y_a;
         Debug.Log(framing_transposer.m_XDamping);
         Debug.Log(framing_transposer.m_YDamping);
     }

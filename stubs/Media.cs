@@ -64,7 +64,7 @@ namespace UnityEngine
     {
         [NonSerialized] internal readonly Dictionary<string, int> integers = new Dictionary<string, int>();
         [NonSerialized] internal readonly HashSet<string> triggers = new HashSet<string>();
-        [NonSerialized] internal AnimatorStateInfo state;
+        internal AnimatorStateInfo state; // copied by Instantiate, as a clone starts in its prefab's state
         public void SetInteger(string name, int value) => integers[name] = value;
         public int GetInteger(string name) => integers.TryGetValue(name, out var v) ? v : 0;
         public void SetTrigger(string name) => triggers.Add(name);

@@ -128,13 +128,16 @@ public class PlayerTests
         Assert.True(sword.activeSelf);
         Host.Step();
         Assert.Equal(275, boss.GetComponent<EnemyStatusManager>().GetStatus("nowhp"));
-        Assert.Contains("HitEffectGenerate", Host.Log);
+        var effect = GameObject.Find("HitEffect(Clone)");
         var sounds = Sounds();
         Assert.Contains(sounds, c => c.name == "Hit");
         Host.Step(KeyCode.Z);
         Assert.Single(sounds, c => c.name == "Slash");
-        Host.Run(0.3f);
+        Host.Run(0.2f);
+        Assert.True(effect != null);
+        Host.Run(0.15f);
         Assert.False(sword.activeSelf);
+        Assert.True(effect == null);
 
         Host.Run(0.5f);
         player.transform.position = new Vector3(12.5f, 4.5f);
@@ -364,5 +367,12 @@ public class PlayerTests
         Assert.Equal(8, rb.velocity.x);
         Host.Step();
         Assert.Equal(new Vector2(1, 1), box.size);
+        Host.Run(0.2f);
+        Assert.Equal(8, rb.velocity.x);
+        Host.Run(0.1f);
+        Assert.Single(Host.Log, line => line == "Sliding Finished");
+        Host.Step(KeyCode.LeftArrow);
+        Host.Step(KeyCode.S, KeyCode.Mouse1);
+        Assert.Equal(-8, rb.velocity.x);
     }
 }

@@ -70,7 +70,7 @@ public class WorldTests
         Obj("Main Camera", 0, 0, null, "MainCamera").AddComponent<CinemachineBrain>();
         var vcam = Camera("StageCamera");
         var confiner = vcam.gameObject.AddComponent<CinemachineConfiner>();
-        var framing = vcam.gameObject.AddComponent<CinemachineFramingTransposer>();
+        var framing = vcam.gameObject.AddComponent<CinemachineFramingTransposer>().Set("m_XDamping", 2).Set("m_YDamping", 3);
         var nextRange = Obj("NextRange", 0, 0).AddComponent<CompositeCollider2D>();
         Box(Obj("Warpkai", 5, 1), 1, 1, true).gameObject.AddComponent<Warpkai>().Set("WarpPosition", Obj("There", -20, 1).transform)
             .Set("NextStageCameraRange", nextRange);
@@ -88,6 +88,7 @@ public class WorldTests
         Assert.Equal(0, Time.timeScale);
         Host.Run(0.6f);
         Assert.Equal((1, 0), (Time.timeScale, fade.color.a));
+        Assert.Equal((2, 3), (framing.m_XDamping, framing.m_YDamping));
 
         var onlyX = Box(Obj("OnlyX", -25, 1), 1, 1, true).gameObject.AddComponent<WarpkaiOnlyx>()
             .Set("WarpPositionx", Obj("Far", 25, 9).transform).Set("chi_confiner", confiner);
