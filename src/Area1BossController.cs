@@ -227,8 +227,9 @@ public class Area1BossController : MonoBehaviour
     void ChangeState(StateType nextstate) {
         _state.OnEnd(this);
 
-        // Dropping the handle lets WaitStateFunction start a fresh wind-up timer in the new state;
-        // a still-running old coroutine can still set CoroutineFinish later.
+        // Stopping and dropping the handle lets WaitStateFunction start a fresh wind-up timer in the
+        // new state, which no old timer can finish early.
+        if (AnticCoroutine != null) { StopCoroutine(AnticCoroutine); }
         AnticCoroutine = null;
         CoroutineFinish = false;
 
@@ -268,10 +269,10 @@ public class Area1BossController : MonoBehaviour
 
         float distance = 0;
         
-        // A miss returns distance 0, so being higher than MaxraycastDistance reads the same as
+        // A miss reads as infinitely far, so being higher than MaxraycastDistance never reads as
         // standing on the ground.
         RaycastHit2D hit = Physics2D.CircleCast(ray.origin, groundCheckRadius, ray.direction, MaxraycastDistance, layerMask);
-        distance = hit.distance;
+        distance = hit ? hit.distance : Mathf.Infinity;
         
         Debug.Log("area1boss's fly distance:" + distance);
 
@@ -542,19 +543,19 @@ public class Area1BossController : MonoBehaviour
                 i += stateEnables[(int)branchstates[j]];
             }
 
-            // If all listed weights are zero, rnd is 0 and no subtraction drops below zero, so k
-            // ends at Count and the index throws.
+            // The last entry takes what no earlier one does, so rnd equal to the total, or all
+            // weights zero, picks it instead of running past the list.
             float rnd = Random.Range(0f, i);
 
             Debug.Log("rnd:" + rnd);
 
             int k = 0;
-            for (k = 0; k < branchstates.Count; k++)
+            for (k = 0; k < branchstates.Count - 1; k++)
             {
 
                 rnd -= stateEnables[(int)branchstates[k]];
-                // Strictly below zero, so a zero-weight entry is never picked while a positive one
-                // remains.
+                // Strictly below zero, so a zero-weight entry before the last is never picked while a
+                // positive one remains.
                 if (rnd < 0) { break; }
             }
             Debug.Log("j:" + k);
@@ -788,7 +789,7 @@ public class Area1BossController : MonoBehaviour
         public override void OnUpdate(Area1BossController owner)
         {
 
-            // Climbs until FlyDistance above ground, then holds whatever velocity it has.
+            // Climbs until FlyDistance above ground, then holds that height.
             if (owner.GloundDistance() < owner.FlyDistance) 
             {
                 owner.Fly();
@@ -797,6 +798,7 @@ public class Area1BossController : MonoBehaviour
             else
             {
                 Debug.Log("Fly is finish");
+                owner.FlyConstant();
 
             }
 

@@ -532,8 +532,7 @@ public class PlayerController : MonoBehaviour, IDamageable
                 dash = false;
                 dash_inair = false;
             }
-
-            if (dashTimer < dashTime)
+            else if (dashTimer < dashTime)
             {
                 animator.SetInteger("AnimationNum", (int)(PlayerState.Dash));
                 // Vertical velocity is zero and y is pinned to where the dash started, so a dash
@@ -577,10 +576,12 @@ public class PlayerController : MonoBehaviour, IDamageable
                 playerdirection_sliding = playerdirection;
             }
 
-            // Jumping cancels the slide.
+            // Jumping cancels the slide; the run-out timer ends it below, so the next slide starts
+            // afresh.
             if (jump_input)
             {
                 sliding = false;
+                slidingTimer = slidingTime;
             }
 
             slidingTimer += Time.deltaTime;

@@ -145,8 +145,7 @@ public class PlayerController_main : MonoBehaviour
                 dash = false;//ダッシュを止める
                 dash_inair = false;//空中ダッシュ判定を偽に
             }
-
-            if (dashTimer < dashTime)//指定した時間よりも経っていない場合
+            else if (dashTimer < dashTime)//指定した時間よりも経っていない場合
             {
                 Debug.Log("Dash");
                 // Vertical speed is zeroed and Y is put back to its value at the start, so the
@@ -292,10 +291,12 @@ public class PlayerController_main : MonoBehaviour
                 playerdirection_sliding = playerdirection;//最初にプレイヤーの向きを記憶
             }
 
-            // Leaving the ground ends the slide, so it carries on only while grounded.
+            // Leaving the ground ends the slide, so it carries on only while grounded; the run-out
+            // timer ends it below, so the next slide starts afresh.
             if (!isgrounded)
             {
                 sliding =false;
+                slidingTimer = slidingTime;
             }
 
             slidingTimer += Time.deltaTime;//タイマー再生

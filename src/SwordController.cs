@@ -76,6 +76,7 @@ public class SwordController : MonoBehaviour
     // カメラの視界から出たら
     void OnBecameInvisible()
     {
+        currentAttackTime = attackTime;
         this.gameObject.SetActive(false);
     }
 }

@@ -109,9 +109,9 @@ public class VirtualCameraSelector : MonoBehaviour
 
     public void ChangeCamera(CinemachineVirtualCamera nextCamera)
     {
-        // The old camera is lowered before the new one is raised. If both are the same, line 412
-        // raises it back.
-        _virtualCameraList[_currentCameraNum].Priority = _unselectedPriority;
+        // The old camera, if any, is lowered before the new one is raised. If both are the same,
+        // the last line raises it back.
+        if (_virtualCameraList.Length > 0) { _virtualCameraList[_currentCameraNum].Priority = _unselectedPriority; }
         if (AddCameraList(nextCamera))
         {
             // A newly added camera is always the last entry.

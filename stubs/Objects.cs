@@ -97,6 +97,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public Coroutine StartCoroutine(string methodName) =>
             StartCoroutine((IEnumerator)Engine.Method(GetType(), methodName, 0).Invoke(this, null));
+        public void StopCoroutine(Coroutine routine) => routine.done = true;
     }
 
     public class ScriptableObject : Object

@@ -223,8 +223,18 @@ public class EnemyTests
         var log = (ICollection)typeof(Area1BossController).GetField("StateLog", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ctrl);
         Assert.Equal(4, log.Count);
 
-        (ctrl, animator, _) = Area1(3, (1, 1000), (2, 0.001f));
+        // A dash that its animation ends before its wind-up leaves no timer to cut the melee's short.
+        (ctrl, animator, _) = Area1(3, (1, 0.001f), (2, 1000));
+        ctrl.Set("AnticWaitTime", 1f);
+        Assert.Equal(2, Next(ctrl, animator));
+        Assert.Equal(0, Next(ctrl, animator));
+        Host.Run(0.5f);
         Assert.Equal(1, Next(ctrl, animator));
+        ctrl.SendMessage("AnimationIsFinish");
+        Host.Run(0.7f);
+        Assert.Equal(1, animator.GetInteger("StateNum"));
+        Host.Run(0.4f);
+        Assert.Equal(0, animator.GetInteger("StateNum"));
     }
 
     [Fact]
@@ -283,9 +293,12 @@ public class EnemyTests
         Assert.Equal(5, Next(ctrl, animator));
         Assert.False(barrage.gameObject.activeSelf);
 
+        // Above the cast's reach the ground reads as far: the flight holds there and the fall goes on.
         (ctrl, animator, rb) = Area1(20, (5, 1), (7, 1));
+        ctrl.Set("MaxraycastDistance", 2);
         Next(ctrl, animator);
         Host.Run(1);
+        Assert.InRange(ctrl.transform.position.y, 1.3f, 1.6f);
         Assert.Equal(7, Next(ctrl, animator));
         Host.Step();
         Assert.Equal(new Vector2(4, 0), rb.velocity);

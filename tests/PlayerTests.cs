@@ -99,6 +99,16 @@ public class PlayerTests
         Assert.Equal(12, rb.velocity.x);
         Host.Run(0.2f);
         Assert.Equal(0, rb.velocity.x);
+
+        // A jump cancels a slide; the next one takes the new facing for its whole time.
+        Host.Step(KeyCode.DownArrow, KeyCode.Mouse1);
+        Host.Run(0.1f);
+        Host.Step(KeyCode.Space);
+        Host.Run(1.5f);
+        Host.Step(KeyCode.LeftArrow);
+        Host.Step(KeyCode.DownArrow, KeyCode.Mouse1);
+        Host.Run(0.3f);
+        Assert.Equal(-12, rb.velocity.x);
     }
 
     [Fact]
@@ -374,5 +384,11 @@ public class PlayerTests
         Host.Step(KeyCode.LeftArrow);
         Host.Step(KeyCode.S, KeyCode.Mouse1);
         Assert.Equal(-8, rb.velocity.x);
+        Host.Run(0.1f, KeyCode.Space);
+        Host.Run(1.5f);
+        Host.Step(KeyCode.RightArrow);
+        Host.Step(KeyCode.S, KeyCode.Mouse1);
+        Host.Run(0.25f);
+        Assert.Equal(8, rb.velocity.x);
     }
 }

@@ -45,6 +45,14 @@ public class WorldTests
         Assert.Equal(new[] { 0, 10, 0 }, Pass());
         Assert.Equal(new[] { 10, 0, 0 }, Pass());
         Assert.Equal(new[] { 0, 10, 0 }, Pass());
+
+        Host.Reset();
+        var cam = Camera("Cam");
+        selector = Obj("VirtualCamera", 0, 0).AddComponent<VirtualCameraSelector>().Set("_virtualCameraList", new CinemachineVirtualCamera[0]);
+        Host.Step();
+        selector.ChangeCamera(cam);
+        Assert.Same(cam, selector.CurrentCamera());
+        Assert.Equal(10, cam.Priority);
     }
 
     [Fact]
