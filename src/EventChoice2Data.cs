@@ -48,10 +48,8 @@ public class EventChoice2Data : BasicEventData
 	{
 		List<string> words = new List<string>();
 
-		int GetEventTypeTmp = (int)GetEventType();
-
 		// Order is type, then A, then B, matching columns 0, 1 and 2 on load.
-		words.Add(GetEventTypeTmp.ToString());  //1行目にEventTypeを表す数字を入れる
+		words.Add(((int)GetEventType()).ToString());  //1行目にEventTypeを表す数字を入れる
 		words.Add(choiceContentA);              //2行目に選択肢Aのテキスト
 		words.Add(choiceContentB);              //3行目に選択肢Bのテキスト
 

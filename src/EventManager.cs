@@ -80,23 +80,23 @@ public class EventManager : MonoBehaviour
 			// The previous event's window and choice box are hidden before the next one starts.
 			ResetEvent();//リセット処理　
 
-			BasicEventData tmp = eventDataQueue.Dequeue();//キューから次のイベントを取り出す
+			BasicEventData eventData = eventDataQueue.Dequeue();//キューから次のイベントを取り出す
 
-			nowEventType = tmp.GetEventType();
+			nowEventType = eventData.GetEventType();
 
 			switch (nowEventType)
 			{
 				case (EventType.Talk):
-					HandlingTalkEvent((EventTalkData)tmp);
+					HandlingTalkEvent((EventTalkData)eventData);
 					break;
 				case (EventType.Choice2):
-					HandlingChoice2Event((EventChoice2Data)tmp);
+					HandlingChoice2Event((EventChoice2Data)eventData);
 					break;
 				case (EventType.Sounds):
-					HandlingSoundsEvent((EventSoundsData)tmp);
+					HandlingSoundsEvent((EventSoundsData)eventData);
 					break;
 				case (EventType.TimeLine):
-					HandlingTimelineEvent((EventTimeLineData)tmp);
+					HandlingTimelineEvent((EventTimeLineData)eventData);
 					break;
 			}
 			return true;
@@ -179,9 +179,9 @@ public class EventManager : MonoBehaviour
 		speakChoice2.SetChoiceString(eventChoice2Data.GetChoiceContentA(), eventChoice2Data.GetChoiceContentB());
 		// The closures capture the event so the text of the chosen option is stored with its
 		// letter.
-		UnityAction Func_1 = () => { ChoiceClickedFunc('A', eventChoice2Data.GetChoiceContentA()); };
-		UnityAction Func_2 = () => { ChoiceClickedFunc('B', eventChoice2Data.GetChoiceContentB()); };
-		speakChoice2.SetButton2Event(Func_1, Func_2);
+		UnityAction onChoiceA = () => { ChoiceClickedFunc('A', eventChoice2Data.GetChoiceContentA()); };
+		UnityAction onChoiceB = () => { ChoiceClickedFunc('B', eventChoice2Data.GetChoiceContentB()); };
+		speakChoice2.SetButton2Event(onChoiceA, onChoiceB);
 	}
 
 	/**
@@ -195,20 +195,20 @@ public class EventManager : MonoBehaviour
 			isWaiting = true;
 		}
 
-		string GetSoundPath;
+		string soundPath;
 
 		if (eventSoundsData.GetIsBGM())
 		{
-			GetSoundPath = "BGM/" + eventSoundsData.GetSoundFilePath();
+			soundPath = "BGM/" + eventSoundsData.GetSoundFilePath();
 		}
 		else
 		{
-			GetSoundPath = "SE/" + eventSoundsData.GetSoundFilePath();
+			soundPath = "SE/" + eventSoundsData.GetSoundFilePath();
 
 		}
 
 		// Load returns null for a missing path, and the clip is then simply not heard.
-		audioSource.clip = Resources.Load<AudioClip>(GetSoundPath);
+		audioSource.clip = Resources.Load<AudioClip>(soundPath);
 
 		Debug.Log(audioSource.clip);
 		audioSource.Play();
@@ -288,16 +288,16 @@ public class EventManager : MonoBehaviour
 					eventDataQueue.Enqueue(new EventTimeLineData(
 						i,
 						readData.GetDataAsString(i, 1),
-						readData.GetDataAsString(i, 2) == "T" ? true : false,
-						readData.GetDataAsString(i, 3) == "T" ? true : false
+						readData.GetDataAsString(i, 2) == "T",
+						readData.GetDataAsString(i, 3) == "T"
 						));
 					break;
 				case ((int)EventType.Sounds):
 					eventDataQueue.Enqueue(new EventSoundsData(
 						i,
 						readData.GetDataAsString(i, 1),
-						readData.GetDataAsString(i, 2) == "T" ? true : false,
-						readData.GetDataAsString(i, 3) == "T" ? true : false
+						readData.GetDataAsString(i, 2) == "T",
+						readData.GetDataAsString(i, 3) == "T"
 						));
 					break;
 				// Unknown type numbers are dropped silently, so the queue keeps only recognised

@@ -61,9 +61,7 @@ public class EventSoundsData : BasicEventData
 	{
 		List<string> words = new List<string>();
 
-		int GetEventTypeTmp = (int)GetEventType();
-
-		words.Add(GetEventTypeTmp.ToString()); //1行目にEventTypeを表す数字を入れる
+		words.Add(((int)GetEventType()).ToString()); //1行目にEventTypeを表す数字を入れる
 		words.Add(soundFilePath);
 		// Column 2 is isBGM and column 3 is isWait, the same order EventManager reads them.
 		words.Add(isBGM ? "T" : "F");

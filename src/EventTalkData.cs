@@ -43,10 +43,8 @@ public class EventTalkData : BasicEventData
 	{
 		List<string> words = new List<string>();
 
-		int GetEventTypeTmp = (int)GetEventType();
-
 		// Field order is type, name, sentence, matching columns 0 to 2 as SetEventData reads them.
-		words.Add(GetEventTypeTmp.ToString());  //1行目にEventTypeを表す数字を入れる
+		words.Add(((int)GetEventType()).ToString());  //1行目にEventTypeを表す数字を入れる
 		words.Add(charcterName);                //2行目にキャラクター名
 		words.Add(sentence);                    //3行目にセリフ
 

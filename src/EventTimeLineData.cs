@@ -72,9 +72,7 @@ public class EventTimeLineData : BasicEventData
 	{
 		List<string> words = new List<string>();
 
-		int GetEventTypeTmp = (int)GetEventType();
-
-		words.Add(GetEventTypeTmp.ToString()); //1行目にEventTypeを表す数字を入れる
+		words.Add(((int)GetEventType()).ToString()); //1行目にEventTypeを表す数字を入れる
 		words.Add(timeLineFilePath);
 		// Flags are written as "T" or "F"; the loader treats anything except "T" as false.
 		words.Add(isWait ? "T" : "F");
