@@ -263,7 +263,7 @@ public class EventManager : MonoBehaviour
 
 		// Row 0 is also parsed, so a header whose first cell is not an event number is skipped by
 		// the default case.
-		for (int i = 0; i < readData.GetNumberOfRaw(); i++)
+		for (int i = 0; i < readData.GetNumberOfRow(); i++)
 		{
 			// Column 0 holds the EventType number, the same value GetAllDataAsString writes first.
 			int eventType = readData.GetDataAsInteger(i, 0);

@@ -52,26 +52,26 @@ public class ExcelReadScript
     }
 
     //指定行列の文字列のデータを返す
-    public string GetDataAsString(int raw,int column)
+    public string GetDataAsString(int row,int column)
     {
         // The indices are zero-based, and the header row, if any, is row 0. Out-of-range values
         // throw.
-        return csvDatas[raw][column];
+        return csvDatas[row][column];
     }
 
     //指定行列の整数型データを返す
-    public int GetDataAsInteger(int raw, int column)
+    public int GetDataAsInteger(int row, int column)
     {
         // int.Parse throws on empty or non-numeric cells, including stray spaces or a trailing
         // carriage return.
-        return int.Parse(csvDatas[raw][column]);
+        return int.Parse(csvDatas[row][column]);
     }
 
     //指定行列のブール型のデータを返す、TRUEは１、FALSEは０になる
-    public bool GetDataAsBoolean(int raw, int column)
+    public bool GetDataAsBoolean(int row, int column)
     {
         // Only an exact "1" counts as true. "TRUE", " 1" or "1\r" read as false.
-        if(csvDatas[raw][column] == '1'.ToString())
+        if(csvDatas[row][column] == "1")
         {
             return true;
         }
@@ -79,16 +79,16 @@ public class ExcelReadScript
     }
 
     //excelの要素数を求める、行
-    public int GetNumberOfRaw()
+    public int GetNumberOfRow()
     {
         return csvDatas.Count;
     }
 
     //excelの要素数を求める、列
-    public int GetNumberOfColumn(int raw=0)
+    public int GetNumberOfColumn(int row=0)
     {
         // Defaults to row 0, so the result is only right for every row when the rows are the same
         // width.
-        return csvDatas[raw].Length;
+        return csvDatas[row].Length;
     }
 }

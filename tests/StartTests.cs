@@ -121,13 +121,13 @@ public class StartTests
     {
         var items = new ExcelReadScript();
         items.InitExcelRead("ItemData");
-        Assert.Equal(9, items.GetNumberOfRaw());
+        Assert.Equal(9, items.GetNumberOfRow());
         Assert.Equal(3, items.GetNumberOfColumn());
         Assert.Equal("Item 8", items.GetDataAsString(8, 1));
 
         var data = new ExcelReadScript();
         data.InitExcelRead(new TextAsset("7,1,0\n-3,TRUE\n"));
-        Assert.Equal(2, data.GetNumberOfRaw());
+        Assert.Equal(2, data.GetNumberOfRow());
         Assert.Equal(2, data.GetNumberOfColumn(1));
         Assert.Equal(-3, data.GetDataAsInteger(1, 0));
         Assert.True(data.GetDataAsBoolean(0, 1));
