@@ -31,7 +31,7 @@ public class Area1BossController : MonoBehaviour
     private StateDashAttackOnGlound _stateDashAttackOnGlound = new StateDashAttackOnGlound();
     private StateFloatingAttackOnGlound _stateFloatingAttackOnGlound= new StateFloatingAttackOnGlound();
     private StateJumpOnGlound _stateJumpOnGlound = new StateJumpOnGlound();
-    private StateFlyInAir _stateWalkInAir = new StateFlyInAir();
+    private StateFlyInAir _stateFlyInAir = new StateFlyInAir();
     private StateAttackInAir _stateAttackInAir = new StateAttackInAir();
     private StateFallAttackInAir _stateFallAttackInAir  = new StateFallAttackInAir();
     private StateKilled _stateKilled = new StateKilled();
@@ -59,7 +59,7 @@ public class Area1BossController : MonoBehaviour
                 return _stateJumpOnGlound;
 
             case StateType.FlyInAir:
-                return _stateWalkInAir;
+                return _stateFlyInAir;
 
             case StateType.AttackInAir:
                 return _stateAttackInAir;
@@ -174,7 +174,7 @@ public class Area1BossController : MonoBehaviour
     [Tooltip("落下時のスピード")]
     private float FallSpeed = 10f;
     private Transform playertrans;
-    private float deltaTime;
+    private float jumpElapsedTime;
     private float gravityScaleSet;
 
     [Space(-10)]
@@ -477,11 +477,11 @@ public class Area1BossController : MonoBehaviour
     /// </summary>
     void GoToNearPoints(Vector3 Gotopoint, bool topReach, float JumpDistance) {
         Debug.Log("GotoPoint_X:" + Gotopoint.x);
-        deltaTime +=  Time.deltaTime;
+        jumpElapsedTime +=  Time.deltaTime;
         float JumpSpeed = 4 * MaxJumpDistance / JumpTime;
         float Accel = JumpSpeed / (JumpTime / 2f);
         Debug.Log("acccel:" + Accel);
-        float yaxisVelo = JumpSpeed - (Accel * deltaTime);
+        float yaxisVelo = JumpSpeed - (Accel * jumpElapsedTime);
        
 
         // Gotopoint is a boss-minus-target offset, hence the sign flip; horizontal speed covers
@@ -490,7 +490,7 @@ public class Area1BossController : MonoBehaviour
    
 
         Debug.Log("jumpSpeed = " + JumpSpeed);
-        Debug.Log("Time.delta is" + deltaTime);
+        Debug.Log("Time.delta is" + jumpElapsedTime);
 
         // Horizontal movement only once clear of the ground by more than 0.5, so takeoff is
         // straight up.
@@ -537,15 +537,15 @@ public class Area1BossController : MonoBehaviour
                 return branchstates[rndstate];
             }
 
-            float i = 0;
+            float totalEnable = 0;
             for (int j = 0; j < branchstates.Count; j++) {
 
-                i += stateEnables[(int)branchstates[j]];
+                totalEnable += stateEnables[(int)branchstates[j]];
             }
 
             // The last entry takes what no earlier one does, so rnd equal to the total, or all
             // weights zero, picks it instead of running past the list.
-            float rnd = Random.Range(0f, i);
+            float rnd = Random.Range(0f, totalEnable);
 
             Debug.Log("rnd:" + rnd);
 
@@ -736,7 +736,7 @@ public class Area1BossController : MonoBehaviour
             JumpisReach = false;
            
             // Restarts the shared jump clock that GoToNearPoints integrates.
-            owner.deltaTime = 0;
+            owner.jumpElapsedTime = 0;
             startPoint = owner._transform.position;
             
         }
@@ -745,7 +745,6 @@ public class Area1BossController : MonoBehaviour
             JumpDistance = owner._transform.position.y - startPoint.y;
             Debug.Log("jumpdistance is " + JumpDistance);
 
-            Vector3 gotopoints = JumpPoint;
             if (owner.MaxJumpDistance < JumpDistance) {
                 JumpisReach = true;
             }
@@ -777,7 +776,7 @@ public class Area1BossController : MonoBehaviour
            
             // Needs at least two log entries, so LogCapacity below 2 throws here; coming straight
             // from walking disables walking as the next airborne choice.
-            if ((int)statelog[i - 2] == (int)StateType.WalkOnGlound) {
+            if (statelog[i - 2] == StateType.WalkOnGlound) {
                 owner.StateEnbles[(int)StateType.WalkOnGlound] = 0;
             }
 

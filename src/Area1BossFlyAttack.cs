@@ -39,9 +39,9 @@ public class Area1BossFlyAttack : MonoBehaviour
     {
         for (int i = 0; i < BarragePositionAtBoss.Count ; i++)
         {
-            GameObject _barragePrefabs = Instantiate(_barragePrefab);
-            _barragePrefabs.SetActive(false);
-            AttackBarrages.Add(_barragePrefabs);
+            GameObject barrage = Instantiate(_barragePrefab);
+            barrage.SetActive(false);
+            AttackBarrages.Add(barrage);
         }
     }
 
@@ -59,10 +59,10 @@ public class Area1BossFlyAttack : MonoBehaviour
     {
 
         // Aim and speed are set before activation so a barrage never moves with stale values.
-        foreach (FlyAttackBarrage FlyAttackBarrage in flyattackbarrages) { 
+        foreach (FlyAttackBarrage flyAttackBarrage in flyattackbarrages) { 
             
-            FlyAttackBarrage.PlayerPointSetting(playerPosition);
-            FlyAttackBarrage.BarrageSpeedSetting(BarrageSpeed);
+            flyAttackBarrage.PlayerPointSetting(playerPosition);
+            flyAttackBarrage.BarrageSpeedSetting(BarrageSpeed);
 
         }
 
@@ -105,10 +105,10 @@ public class Area1BossFlyAttack : MonoBehaviour
 
     public void BarragesMoveStart() {
 
-        foreach (FlyAttackBarrage FlyAttackBarrage in flyattackbarrages)
+        foreach (FlyAttackBarrage flyAttackBarrage in flyattackbarrages)
         {
 
-            FlyAttackBarrage.BarrageMoveStart();
+            flyAttackBarrage.BarrageMoveStart();
 
         }
 
@@ -119,10 +119,10 @@ public class Area1BossFlyAttack : MonoBehaviour
 
         // Only deactivates; the move flag stays set, so reactivated barrages move as soon as
         // BarragesMoveStart is called again.
-        foreach (FlyAttackBarrage FlyAttackBarrage in flyattackbarrages)
+        foreach (FlyAttackBarrage flyAttackBarrage in flyattackbarrages)
         {
 
-            FlyAttackBarrage.BarrageEnd();
+            flyAttackBarrage.BarrageEnd();
 
         }
 

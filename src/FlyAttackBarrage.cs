@@ -72,10 +72,10 @@ public class FlyAttackBarrage : MonoBehaviour
 
         Debug.Log("theta :" + theta);
 
-        Quaternion deltaPos = Quaternion.Euler(0, 0, theta);
+        Quaternion deltaRotation = Quaternion.Euler(0, 0, theta);
         // Applied on top of the current rotation, so BarrageSetPosition must reset rotation before
         // each aim.
-        transform.rotation *= deltaPos;
+        transform.rotation *= deltaRotation;
 
     }
 
