@@ -156,7 +156,7 @@ public class PlayerController : MonoBehaviour, IDamageable
         rb = GetComponent<Rigidbody2D>();
         psm = GetComponent<PlayerStatusManager>();
         animator = GetComponent<Animator>();
-        animator.SetInteger("AnimationNum", 0);
+        animator.SetInteger("AnimationNum", (int)PlayerState.Idle);
 
         // BoxCollider2Dサイズを取得
         Colsize = Collider.size;
@@ -242,7 +242,7 @@ public class PlayerController : MonoBehaviour, IDamageable
 
     public void Init()
     {
-        animator.SetInteger("AnimationNum", -1);
+        animator.SetInteger("AnimationNum", (int)PlayerState.Init);
         psm.SetIsKilled(false);
         psm.ReadyStaus();
 
@@ -399,7 +399,7 @@ public class PlayerController : MonoBehaviour, IDamageable
 
         if (OnGround())
         {
-            animator.SetInteger("AnimationNum", 0);
+            animator.SetInteger("AnimationNum", (int)PlayerState.Idle);
         }
         else
         {
