@@ -41,7 +41,7 @@ public class GameOverManager : MonoBehaviour
             Debug.Log("ゲームオーバーエフェクト発生");
             // IsDeath_once keeps the effect to a single spawn even though IsDeath stays true every
             // frame.
-            GameObject ins =  (GameObject)Instantiate(_gameOverEffect, _pc.transform.position+GameOverSpawnOffset, Quaternion.identity);
+            Instantiate(_gameOverEffect, _pc.transform.position+GameOverSpawnOffset, Quaternion.identity);
             IsDeath_once = true;
         }
         if(IsDeath)

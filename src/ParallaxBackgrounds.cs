@@ -39,12 +39,12 @@ public class ParallaxBackgrounds : MonoBehaviour
         // The layer moves by camera*p. dist is how far the camera has gone relative to the layer.
         float dist_x = (_followCamera.transform.position.x * (1 - _parallaxEffect));
         float dist_y = (_followCamera.transform.position.y * (1 - _parallaxEffect));
-        float temp_x = (_followCamera.transform.position.x * _parallaxEffect);
-        float temp_y = (_followCamera.transform.position.y * _parallaxEffect);
+        float move_x = (_followCamera.transform.position.x * _parallaxEffect);
+        float move_y = (_followCamera.transform.position.y * _parallaxEffect);
 
         // For example, with p = 0.5 and the camera at x = 10, the layer moves 5. A p of 1 locks
         // the layer to the camera, and 0 keeps it still.
-        transform.position = new Vector3(x_startpos + temp_x, y_startpos + temp_y, transform.position.z);
+        transform.position = new Vector3(x_startpos + move_x, y_startpos + move_y, transform.position.z);
 
         // カメラポイントを超えたら次の背景画像に移動する
         if (dist_x > x_startpos + x_length)

@@ -34,6 +34,5 @@ public abstract class SpeakChoiceManager : MonoBehaviour
 		// Only the inner box is toggled; the canvas stays active so GameObject.Find can still
 		// locate it.
 		_choicebox.SetActive(flg);
-		_choicebox.SetActive(flg);
 	}
 }

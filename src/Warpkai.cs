@@ -41,14 +41,14 @@ public class Warpkai : MonoBehaviour
     {
         // The active virtual camera must have both a CinemachineConfiner and a framing transposer.
         cmBrain = GameObject.FindGameObjectsWithTag("MainCamera")[0].GetComponent<CinemachineBrain>();
-        icCam = cmBrain.GetComponent<CinemachineBrain>().ActiveVirtualCamera;
+        icCam = cmBrain.ActiveVirtualCamera;
 
         vCamObj = icCam.VirtualCameraGameObject;
         chi_confiner = vCamObj.GetComponent<CinemachineConfiner>();
         chi_vcam = vCamObj.GetComponent<CinemachineVirtualCamera>();
         framing_transposer = chi_vcam.GetCinemachineComponent<CinemachineFramingTransposer>();
-        float x_a = framing_transposer.m_XDamping;
-        float y_a = framing_transposer.m_YDamping;
+        float x_damping = framing_transposer.m_XDamping;
+        float y_damping = framing_transposer.m_YDamping;
 
         ontransition = true;
         // Gameplay is frozen while fading, so the fades must not rely on scaled time.
@@ -73,8 +73,8 @@ public class Warpkai : MonoBehaviour
         yield return FadeManager.Instance.FadeIn(interval/2f);
         ontransition = false;
         Time.timeScale = 1f;
-        framing_transposer.m_XDamping = x_a;
-        framing_transposer.m_YDamping = y_a;
+        framing_transposer.m_XDamping = x_damping;
+        framing_transposer.m_YDamping = y_damping;
         Debug.Log(framing_transposer.m_XDamping);
         Debug.Log(framing_transposer.m_YDamping);
     }

@@ -79,9 +79,9 @@ public class damage_effect : MonoBehaviour
             _flashAlpha = 0f;
         }
 
-        Color SpriteAlpha = _sprite.color;
-        SpriteAlpha.a = _flashAlpha;
-        _sprite.color = SpriteAlpha;
+        Color spriteColor = _sprite.color;
+        spriteColor.a = _flashAlpha;
+        _sprite.color = spriteColor;
 
         // _isParticle keeps the particle to one Play per flash; it is set back to true only when
         // the flash ends.
@@ -102,9 +102,9 @@ public class damage_effect : MonoBehaviour
     /// </summary>
     private void _EndDamageFlash()
     {
-        Color SpriteAlpha = _sprite.color;
-        SpriteAlpha.a = 1f;
-        _sprite.color = SpriteAlpha;
+        Color spriteColor = _sprite.color;
+        spriteColor.a = 1f;
+        _sprite.color = spriteColor;
         _isFlash = false;
         _isParticle = true;
         _availableCoroutine = true;

@@ -495,7 +495,7 @@ public class tutorial_boss_controller : MonoBehaviour, IDamageable
 
         // Moves toward positive x at full spd until the front wall check is clear, then slashes.
         direction = 1;
-        float speed_rate=1; ;
+        float speed_rate=1;
 
         rb.velocity = new Vector2(direction * statusmanager.GetStatus("spd") * speed_rate, rb.velocity.y);
         //後ろ歩き途中でなくなったら切り攻撃を開始する
