@@ -517,7 +517,7 @@ public class Area1BossController : MonoBehaviour
     }
     private class StateBase {
 
-        protected bool AttackAvaible;
+        protected bool AttackAvailable;
         public StateType state;
 
         protected List<float> stateEnables = new List<float>();
@@ -624,11 +624,11 @@ public class Area1BossController : MonoBehaviour
         }
         public override void OnUpdate(Area1BossController owner)
         {
-            // AttackAvaible is fed back in, so once the wind-up finishes no further timer is
+            // AttackAvailable is fed back in, so once the wind-up finishes no further timer is
             // started this entry.
-            AttackAvaible = owner.WaitStateFunction(owner.AnticWaitTime, AttackAvaible);
+            AttackAvailable = owner.WaitStateFunction(owner.AnticWaitTime, AttackAvailable);
 
-            if (AttackAvaible == false)  { return; }
+            if (AttackAvailable == false)  { return; }
 
             // Leaves only after both the wind-up and the animation have finished.
             if (owner.StateChangeIsEnable() == false) { return; }
@@ -650,9 +650,9 @@ public class Area1BossController : MonoBehaviour
         }
         public override void OnUpdate(Area1BossController owner)
         {
-            AttackAvaible = owner.WaitStateFunction(owner.AnticWaitTime, AttackAvaible);
+            AttackAvailable = owner.WaitStateFunction(owner.AnticWaitTime, AttackAvailable);
             
-            if (AttackAvaible) {
+            if (AttackAvailable) {
                 owner.FrontDash(Direction);
               
                }
@@ -684,9 +684,9 @@ public class Area1BossController : MonoBehaviour
         }
         public override void OnUpdate(Area1BossController owner)
         {
-            AttackAvaible = owner.WaitStateFunction(owner.AnticWaitTime, AttackAvaible);
+            AttackAvailable = owner.WaitStateFunction(owner.AnticWaitTime, AttackAvailable);
             
-            if (AttackAvaible == false) { return; }
+            if (AttackAvailable == false) { return; }
 
             // Rises until FloatDistance above ground, then dashes; both keep being applied every
             // frame until the animation ends.
@@ -865,9 +865,9 @@ public class Area1BossController : MonoBehaviour
 
             // Until the wind-up ends the boss follows the player horizontally at constant height,
             // then drops straight down.
-            AttackAvaible = owner.WaitStateFunction(owner.AnticWaitTime, AttackAvaible);
+            AttackAvailable = owner.WaitStateFunction(owner.AnticWaitTime, AttackAvailable);
             
-            if (AttackAvaible == false) {
+            if (AttackAvailable == false) {
                 Debug.Log("fly is walking");
                 Direction = owner.LookAtPlayerDirection();
                 owner.FrontWalk(Direction);

@@ -68,7 +68,7 @@ public class EventManager : MonoBehaviour
 			isWaiting = false;
 		}
 		// イベント引き金に対して処理をさせたくないとき呼び出す
-		if (IsRedingEnd() == false || DoingTimeline() || isChoosing || isWaiting)
+		if (IsReadingEnd() == false || DoingTimeline() || isChoosing || isWaiting)
 		{
 			// True means the event sequence is still running, even when nothing new started this
 			// call.
@@ -113,7 +113,7 @@ public class EventManager : MonoBehaviour
 	 * 会話文章が完了してるかを判断して、完了してるならtrueを返す
 　　　* @return {bool} 
 	 */
-	bool IsRedingEnd()
+	bool IsReadingEnd()
 	{
 		if (speakTextManager.IsReading)
 		{

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 public class EventTalkData : BasicEventData
 {
 	[SerializeField] string sentence = "";
-	string charcterName = "";
+	string characterName = "";
 
 	/// <summary>
 	/// The id is the CSV row index the event came from.
@@ -14,7 +14,7 @@ public class EventTalkData : BasicEventData
 	{
 		id = _id;
 		sentence = _sentence;
-		charcterName = _characterName;
+		characterName = _characterName;
 		eventType = EventType.Talk;
 	}
 
@@ -24,7 +24,7 @@ public class EventTalkData : BasicEventData
 	}
 	public string GetCharacterName()
 	{
-		return charcterName;
+		return characterName;
 	}
 	public void SetSentence(string _sentence)
 	{
@@ -32,7 +32,7 @@ public class EventTalkData : BasicEventData
 	}
 	public void SetCharacterName(string _characterName)
 	{
-		charcterName = _characterName;
+		characterName = _characterName;
 	}
 
 	/**
@@ -45,7 +45,7 @@ public class EventTalkData : BasicEventData
 
 		// Field order is type, name, sentence, matching columns 0 to 2 as SetEventData reads them.
 		words.Add(((int)GetEventType()).ToString());  //1行目にEventTypeを表す数字を入れる
-		words.Add(charcterName);                //2行目にキャラクター名
+		words.Add(characterName);                //2行目にキャラクター名
 		words.Add(sentence);                    //3行目にセリフ
 
 		// Fields are not quoted, so a comma inside the name or sentence would move the columns on

@@ -8,7 +8,7 @@ public class FlyAttackBarrage : MonoBehaviour
 {
     private Vector3 PlayerPosition;
     private Vector3 BarragePosition;
-    private bool BarrageAvaible;
+    private bool BarrageAvailable;
     private int BarrageDirection;
     private float BarrageSpeed;
     // Start is called before the first frame update
@@ -20,7 +20,7 @@ public class FlyAttackBarrage : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (BarrageAvaible) {
+        if (BarrageAvailable) {
             BarrageMove();
         }
       
@@ -85,7 +85,7 @@ public class FlyAttackBarrage : MonoBehaviour
     }
 
     public void BarrageMoveStart() { 
-        BarrageAvaible = true;
+        BarrageAvailable = true;
     }
 
     public void BarrageEnd()

@@ -234,16 +234,16 @@ public class MenueControlScript : MonoBehaviour
         ChangePointedUI(targetGameObject);
     }
     // ターゲットの色を変える
-    private void ChangePointedUI(GameObject targetOnject)
+    private void ChangePointedUI(GameObject targetObject)
     {
-        //targetOnjectにTextPointedInterfaceのReceiveChangePointed(ポイントされた時に行う処理)を実行
-        ExecuteEvents.Execute<TextPointedInterface>(targetOnject, null, (reciever, eventData) => reciever.ReceiveChangePointed());
+        //targetObjectにTextPointedInterfaceのReceiveChangePointed(ポイントされた時に行う処理)を実行
+        ExecuteEvents.Execute<TextPointedInterface>(targetObject, null, (reciever, eventData) => reciever.ReceiveChangePointed());
     }
     // ターゲットの色を戻す
-    private void ReleasePointedUI(GameObject targetOnject)
+    private void ReleasePointedUI(GameObject targetObject)
     {
-        //targetOnjectにTextPointedInterfaceのReceiveReleasePointed(ポイントされたのを解除するときに行う処理)を実行
-        ExecuteEvents.Execute<TextPointedInterface>(targetOnject, null, (reciever, eventData) => reciever.ReceiveReleasePointed());
+        //targetObjectにTextPointedInterfaceのReceiveReleasePointed(ポイントされたのを解除するときに行う処理)を実行
+        ExecuteEvents.Execute<TextPointedInterface>(targetObject, null, (reciever, eventData) => reciever.ReceiveReleasePointed());
     }
 
 

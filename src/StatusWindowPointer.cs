@@ -21,8 +21,8 @@ public class StatusWindowPointer : MonoBehaviour
     [SerializeField]
     private TextMeshProUGUI explainTextGUI;// スキルの説明欄を示す
 
-    private int pointLoactionRow;// どこを見ているか、どのスキルを見ているか、行
-    private int pointLoactionColumn;// どこを見ているか、どのスキルを見ているか、列
+    private int pointLocationRow;// どこを見ているか、どのスキルを見ているか、行
+    private int pointLocationColumn;// どこを見ているか、どのスキルを見ているか、列
 
     private int rowNum;// 行の最大値
     private int columnNum;// 列の最大値
@@ -37,11 +37,11 @@ public class StatusWindowPointer : MonoBehaviour
         columnNum = skillRectTransform[0].childArray.Length;
 
         // 現在位置（アクティブ化してる場所）{行、列}＝｛０、０｝ 
-        pointLoactionRow = 0;
-        pointLoactionColumn = 0;
+        pointLocationRow = 0;
+        pointLocationColumn = 0;
 
         // スキルポインターの位置を暫定的に合わせておく
-        thisRectTransform.localPosition = skillRectTransform[pointLoactionRow].childArray[pointLoactionColumn].localPosition + new Vector3(offsetPositionX, 0, 0);
+        thisRectTransform.localPosition = skillRectTransform[pointLocationRow].childArray[pointLocationColumn].localPosition + new Vector3(offsetPositionX, 0, 0);
     }
 
     // Update is called once per frame
@@ -73,9 +73,9 @@ public class StatusWindowPointer : MonoBehaviour
         }
 
         // ポインターの位置をスキルの位置に合わせる
-        thisRectTransform.position = skillRectTransform[pointLoactionRow].childArray[pointLoactionColumn].position + new Vector3(offsetPositionX, 0, 0);
+        thisRectTransform.position = skillRectTransform[pointLocationRow].childArray[pointLocationColumn].position + new Vector3(offsetPositionX, 0, 0);
         // スキルの説明文を入れる
-        explainTextGUI.text = skillRectTransform[pointLoactionRow].explainText[pointLoactionColumn];
+        explainTextGUI.text = skillRectTransform[pointLocationRow].explainText[pointLocationColumn];
     }
 
 
@@ -105,13 +105,13 @@ public class StatusWindowPointer : MonoBehaviour
     {
         // 位置をあげて、オブジェクトがない時もループ、必ず移動させられるように
         do {
-            pointLoactionRow--;// 位置を一つあげる
-            if (pointLoactionRow < 0)// 負の値に行ったら、行数を足して一番下に戻す
+            pointLocationRow--;// 位置を一つあげる
+            if (pointLocationRow < 0)// 負の値に行ったら、行数を足して一番下に戻す
             {
                 // For example, going up from row 0 of 3 rows gives -1+3 = 2.
-                pointLoactionRow += rowNum;
+                pointLocationRow += rowNum;
             }
-        } while (skillRectTransform[pointLoactionRow].childArray[pointLoactionColumn] == null);
+        } while (skillRectTransform[pointLocationRow].childArray[pointLocationColumn] == null);
     }
 
     // 下矢印を押たときの動作
@@ -120,10 +120,10 @@ public class StatusWindowPointer : MonoBehaviour
         // 位置をあげて、オブジェクトがない時もループ、必ず移動させられるように
         do
         {
-            pointLoactionRow++;// 位置を一つあげる
+            pointLocationRow++;// 位置を一つあげる
             // For example, going down from row 2 of 3 rows gives 3%3 = 0.
-            pointLoactionRow %= rowNum;// 最大値を超えたら先頭に戻す
-        } while (skillRectTransform[pointLoactionRow].childArray[pointLoactionColumn] == null);
+            pointLocationRow %= rowNum;// 最大値を超えたら先頭に戻す
+        } while (skillRectTransform[pointLocationRow].childArray[pointLocationColumn] == null);
     }
     // 右矢印を押たときの動作
     private void PushRightKeyEvent()
@@ -131,9 +131,9 @@ public class StatusWindowPointer : MonoBehaviour
         // 位置をあげて、オブジェクトがない時もループ、必ず移動させられるように
         do
         {
-            pointLoactionColumn++;// 位置を一つあげる
-            pointLoactionColumn %= columnNum;// 最大値を超えたら先頭に戻す
-        } while (skillRectTransform[pointLoactionRow].childArray[pointLoactionColumn] == null);
+            pointLocationColumn++;// 位置を一つあげる
+            pointLocationColumn %= columnNum;// 最大値を超えたら先頭に戻す
+        } while (skillRectTransform[pointLocationRow].childArray[pointLocationColumn] == null);
     }
     // 左矢印を押たときの動作
     private void PushLeftKeyEvent()
@@ -141,12 +141,12 @@ public class StatusWindowPointer : MonoBehaviour
         // 位置をあげて、オブジェクトがない時もループ、必ず移動させられるように
         do
         {
-            pointLoactionColumn--;// 位置を一つさげる
-            if (pointLoactionColumn < 0)// 負の値に行ったら、列数を足して一番右に戻す
+            pointLocationColumn--;// 位置を一つさげる
+            if (pointLocationColumn < 0)// 負の値に行ったら、列数を足して一番右に戻す
             {
-                pointLoactionColumn += columnNum;
+                pointLocationColumn += columnNum;
             }
-        } while (skillRectTransform[pointLoactionRow].childArray[pointLoactionColumn] == null);
+        } while (skillRectTransform[pointLocationRow].childArray[pointLocationColumn] == null);
     }
 
 }
